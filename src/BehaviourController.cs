@@ -114,7 +114,7 @@ public class BehaviourController : MonoBehaviour
 						Singleton<LevelController>.Instance.consumeEnergy();
 						
 						// Play Running Sound
-						SoundManager.Instance.PlaySFXClip((int)SoundManager.SFXType.Running, true, 1f);
+						SoundManager.Instance.PlaySFXClip((int)SoundManager.SoundClipName.FastRun, true, 1f);
 					}
 					
 				}else{
@@ -123,7 +123,7 @@ public class BehaviourController : MonoBehaviour
 						movement.setForwardSpeed(animal.maxSpeed);
 						
 						// Play walking sound
-						SoundManager.Instance.PlaySFXClip((int)SoundManager.SFXType.Walking, true, 1f);
+						SoundManager.Instance.PlaySFXClip((int)SoundManager.SoundClipName.SlowWalk, true, 1f);
 						
 					}else if(animator.GetCurrentAnimatorStateInfo(0).IsName("Base.Idle - 1"))
 					{
@@ -131,7 +131,7 @@ public class BehaviourController : MonoBehaviour
 						movement.setForwardSpeed(Mathf.Abs(animal.maxSpeed*2 - animal.maxWalkSpeed));
 						
 						// Play walking sound
-						SoundManager.Instance.PlaySFXClip((int)SoundManager.SFXType.Walking, true, 1f);
+						SoundManager.Instance.PlaySFXClip((int)SoundManager.SoundClipName.SlowWalk, true, 1f);
 					}
 					
 				}

@@ -22,7 +22,7 @@ public class Pickup : MonoBehaviour {
 				Singleton<LevelController>.Instance.creditEnergy(30);
 				
 				// Play Item Sound
-				SoundManager.Instance.PlaySFXClip((int)SoundManager.SFXType.GetItem, false, 1f);
+				SoundManager.Instance.PlaySFXClip((int)SoundManager.SoundClipName.Eating, false, 1f);
 				
 				// Destroy is deferred to frame end, so the Orb and Enemy checks below still run.
 				Destroy ( gameObject );
@@ -37,7 +37,7 @@ public class Pickup : MonoBehaviour {
 				Singleton<LevelController>.Instance.creditMagic(1);
 				
 				// Play Orb Sound
-				SoundManager.Instance.PlaySFXClip((int)SoundManager.SFXType.GetOrb, false, 1f);
+				SoundManager.Instance.PlaySFXClip((int)SoundManager.SoundClipName.MagicCollect, false, 1f);
 				
 				Destroy ( gameObject );
 		}

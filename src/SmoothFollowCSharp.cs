@@ -75,7 +75,7 @@ public class SmoothFollowCSharp : MonoBehaviour{
 		
 		
 		
-		wantedPosition += Quaternion.Euler(0, currentRotationPoint, 0) * new Vector3(0, 0, usedDistance);
+		wantedPosition += Quaternion.Euler(0, currentRotationPoint, 0) * new Vector3(0, 0, -distance);
 		
 		
 		transform.position = wantedPosition;

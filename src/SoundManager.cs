@@ -132,7 +132,7 @@ public class SoundManager:MonoBehaviour
 	{
 		source.Stop();
 	}
-	public void PlaySFXClip(int clipIndex, bool loop, float volume)
+	public void PlaySFXClip(int clipIndex, bool loop = false, float volume = 1f)
 	{
 		// Random.Range with int bounds excludes the upper bound, so this picks 1 to
 		// sfxAudioCount-1; with sfxAudioCount 1 it returns 1 and indexing fails.
