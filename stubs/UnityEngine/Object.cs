@@ -154,7 +154,15 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class SerializeField : Attribute { }
-	public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-	public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+	public class AddComponentMenu : Attribute
+	{
+		public readonly string menuName;
+		public AddComponentMenu(string menuName) { this.menuName = menuName; }
+	}
+	public class RequireComponent : Attribute
+	{
+		public readonly Type type;
+		public RequireComponent(Type type) { this.type = type; }
+	}
 	public class ExecuteInEditMode : Attribute { }
 }

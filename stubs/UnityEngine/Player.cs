@@ -28,7 +28,6 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1f;
 		public static float deltaTime { get { return Engine.deltaTime; } }
-		public static float time { get { return Engine.time; } }
 	}
 
 	public static class Screen
