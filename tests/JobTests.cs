@@ -182,7 +182,8 @@ public class JobTests
 		Assert.Equal(0.5f, game.Animal.magic);
 		game.Place(-8f, 10f);
 		game.Do("wait 1");
-		Assert.InRange(Game.Arrow(), Game.Bearing(new Vector3(-8f, 0f, 10f), new Vector3(0f, 0f, 15f)) - 5f, Game.Bearing(new Vector3(-8f, 0f, 10f), new Vector3(0f, 0f, 15f)) + 5f);
+		float nextOrb = Game.Bearing(new Vector3(-8f, 0f, 10f), new Vector3(0f, 0f, 15f));
+		Assert.InRange(Game.Arrow(), nextOrb - 5f, nextOrb + 5f);
 		game.Place(0f, 15f);
 		game.Place(10f, 15f);
 		game.Do("wait 1");
