@@ -222,7 +222,7 @@ public static class Scenes
 
 	static GameObject Banner()
 	{
-		GameObject root = Make("HouseAdBanner", null, new Vector3(0f, -460f, 0f), false);
+		GameObject root = Make("HouseAdBanner", null, new Vector3(0f, -460f, 0f));
 		HouseAdBanner banner = root.AddComponent<HouseAdBanner>();
 		banner.gravity = BannerGravity.bottom;
 		banner.textures = Icons();

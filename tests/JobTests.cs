@@ -237,6 +237,7 @@ public class JobTests
 		Assert.Equal("Menus", Application.loadedLevelName);
 		Assert.Equal(State.MainMenu, game.State);
 		Assert.True(Game.Shown("MainMenu"));
+		Assert.Equal(4, Enumerable.Range(1, 4).Count(i => Game.Find<BannerObject>("Slot" + i).banner != null));
 	}
 
 	[Fact]
