@@ -65,6 +65,9 @@ public class CrossPromoSplashScript : BaseMenu {
 				}
 			} catch (System.Exception e) {
 				Debug.LogException (e);
+			} finally {
+				if (currentActivity != null) currentActivity.Dispose ();
+				if (toastExample != null) toastExample.Dispose ();
 			}
 		}
 		// Repositions once after all items are added rather than per item.

@@ -119,6 +119,11 @@ public class HouseAdBanner : MonoBehaviour {
                 {
                     Debug.LogException(e);
                 }
+                finally
+                {
+                    if (currentActivity != null) currentActivity.Dispose();
+                    if (toastExample != null) toastExample.Dispose();
+                }
             }
         }
         catch (UnityException e)

@@ -109,6 +109,7 @@ public class LevelSelection : BaseMenu
         levelObj.transform.parent = scrollViewGrid.transform;
         levelObj.transform.localScale = new Vector3(1, 1, 1);
         levelObj.GetComponent<Level>().ShallowCopy(levelItem.GetComponent<Level>());
+        Destroy(levelItem);
         
         Level level = levelObj.GetComponent<Level>();
         UILabel[] lbl = levelObj.GetComponentsInChildren<UILabel>();
@@ -127,7 +128,7 @@ public class LevelSelection : BaseMenu
         grid = scrollViewGrid.transform.GetComponent<UITable>();
         grid.Reposition();
         grid.repositionNow = true;
-        // Always returns null, so the levels list fills with null entries.
+        levelBtn = levelObj;
         return levelBtn;
     }
     /// <summary>

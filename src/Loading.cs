@@ -4,14 +4,12 @@ public class Loading : BaseMenu
 {
 	void OnEnable()
     {
-		// Logged only when the state is already Loading when this panel is enabled.
+		// "Played" is logged once for each load, by LoadNextScene.
 		if(Singleton<GameManager>.Instance.currentState == GameManager.GameState.Loading)
 		{
 			// Splitting "Level7" on "Level" gives "" and "7", so str[1] holds the number.
 			string[] str = Singleton<GameManager>.Instance.selectedLevel.Split(new string[] { "Level" }, System.StringSplitOptions.None);
 			int no = int.Parse(str[1]);
-            // Analytics
-            UniversalAnalytics.LogEvent(Constants.GA_CATEGORY_TYPE_LEVELPROGRESSION, "Level Stats", "Stage " + no.ToString() + " Played");	
 		}
     }
     void Start()
@@ -26,7 +24,6 @@ public class Loading : BaseMenu
 		int no = int.Parse(str[1]);
 		Singleton<GameManager>.Instance.navigationManager.SwitchSceneAndState("Gameplay", GameManager.GameState.GamePlay);
 
-		// This event is sent here as well as in OnEnable, so one load can log "Played" twice.
 		UniversalAnalytics.LogEvent(Constants.GA_CATEGORY_TYPE_LEVELPROGRESSION, "Level Stats", "Stage " + no.ToString() + " Played");
 		// The "<level> Analytics" key marks a level as played before; first-time is logged only
 		// while it is absent.

@@ -23,7 +23,7 @@ public class SoundManager:MonoBehaviour
 	public AudioSource mainMenuBGMAudioSource;
 	public AudioClip [] bgmClips;
 	public AudioClip [] sfxClips;
-	public int sfxAudioCount = 1;
+	public int sfxAudioCount = 2;
 	private static SoundManager instance;
 	public List<AudioSource> sfxAudioSource = new List<AudioSource>();
 	
