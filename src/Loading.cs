@@ -2,16 +2,6 @@ using UnityEngine;
 
 public class Loading : BaseMenu
 {
-	void OnEnable()
-    {
-		// "Played" is logged once for each load, by LoadNextScene.
-		if(Singleton<GameManager>.Instance.currentState == GameManager.GameState.Loading)
-		{
-			// Splitting "Level7" on "Level" gives "" and "7", so str[1] holds the number.
-			string[] str = Singleton<GameManager>.Instance.selectedLevel.Split(new string[] { "Level" }, System.StringSplitOptions.None);
-			int no = int.Parse(str[1]);
-		}
-    }
     void Start()
     {
         this.Invoke("LoadNextScene", .5f);
@@ -20,6 +10,7 @@ public class Loading : BaseMenu
 
     public void LoadNextScene()
     {
+		// Splitting "Level7" on "Level" gives "" and "7", so str[1] holds the number.
         string[] str = Singleton<GameManager>.Instance.selectedLevel.Split(new string[] { "Level" }, System.StringSplitOptions.None);
 		int no = int.Parse(str[1]);
 		Singleton<GameManager>.Instance.navigationManager.SwitchSceneAndState("Gameplay", GameManager.GameState.GamePlay);
