@@ -20,7 +20,7 @@ public class BaseMenu : MonoBehaviour
 	/// </summary>
 	public virtual void BackBtnPressed()
 	{
-		SoundManager.Instance.PlaySFXClip (6);
+		SoundManager.Instance.PlaySFXClip ((int)SoundManager.SoundClipName.Click);
 		Singleton<MenuManager>.Instance.PopMenu();
 	}
 	

@@ -257,19 +257,19 @@ public class CharacterSelection : BaseMenu {
 
 		Debug.Log ("Speed:" + characterAnimal.maxSpeed);
 
-	// The per-animal sound plays only in the CharacterSelection state. Indices 0 to 2 map to clips
-	// 7 to 9, and others are silent.
+	// The per-animal sound plays only in the CharacterSelection state. Animals 0 to 2 have the clips
+	// Character_1 to Character_3, and others are silent.
 	if (Singleton<GameManager>.Instance.currentState == GameManager.GameState.CharacterSelection) {
 						switch(selectedAnimal){
 				case 0:
-					SoundManager.Instance.PlaySFXClip (7);
+					SoundManager.Instance.PlaySFXClip ((int)SoundManager.SoundClipName.Character_1);
 					break;
 				case 1:
-					SoundManager.Instance.PlaySFXClip (8);
+					SoundManager.Instance.PlaySFXClip ((int)SoundManager.SoundClipName.Character_2);
 					break;
 
 				case 2:
-					SoundManager.Instance.PlaySFXClip (9);
+					SoundManager.Instance.PlaySFXClip ((int)SoundManager.SoundClipName.Character_3);
 					break;
 				
 				}
@@ -286,7 +286,7 @@ public class CharacterSelection : BaseMenu {
 		if (selectedAnimal >=dictionaryAnimals.Length) selectedAnimal = 0;
 		RenderAnimal();
 
-		SoundManager.Instance.PlaySFXClip (6);
+		SoundManager.Instance.PlaySFXClip ((int)SoundManager.SoundClipName.Click);
 	}
 	
 	
@@ -296,7 +296,7 @@ public class CharacterSelection : BaseMenu {
 		// Wraps from the first animal to the last.
 		if (selectedAnimal <0) selectedAnimal = dictionaryAnimals.Length-1;	
 		RenderAnimal();
-		SoundManager.Instance.PlaySFXClip (6);
+		SoundManager.Instance.PlaySFXClip ((int)SoundManager.SoundClipName.Click);
 
 		
 	}

@@ -9,7 +9,7 @@ public class GamePause : GamePlayMenus {
 		
 	public void ResumeBtnPressed()
 	{
-		SoundManager.Instance.PlaySFXClip (6);
+		SoundManager.Instance.PlaySFXClip ((int)SoundManager.SoundClipName.Click);
 
 		// Closes the pause menu, then restores timeScale to 1 and clears isPaused.
 		Singleton<MenuManager>.Instance.PopMenu();

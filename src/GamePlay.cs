@@ -35,10 +35,10 @@ public class GamePlay : BaseMenu
        // GamePause.
        if(Singleton<GameManager>.Instance.currentState == GameManager.GameState.GamePlay && Singleton<GameManager>.Instance.currentState != GameManager.GameState.GamePause)
         {
-            // Pushes the pause menu before pausing the game, then plays sound clip 6.
+            // Pushes the pause menu before pausing the game, then plays the click clip.
             Singleton<MenuManager>.Instance.PushMenu(GameManager.GameState.GamePause);
             Singleton<GameManager>.Instance.PauseGame();
-            SoundManager.Instance.PlaySFXClip(6, false, 1f);
+            SoundManager.Instance.PlaySFXClip((int)SoundManager.SoundClipName.Click, false, 1f);
             string[] levelValue = Singleton<GameManager>.Instance.selectedLevel.Split(new string[] { "Level" }, StringSplitOptions.None);
 
             // Takes the text after the first "Level" in selectedLevel, so "Level12" gives 12; a

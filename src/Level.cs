@@ -40,7 +40,7 @@ public class Level : MonoBehaviour {
 
 			Singleton<GameManager>.Instance.selectedLevel = "Level" + number;
 			Singleton<MenuManager>.Instance.PushMenu (GameManager.GameState.Loading);
-			SoundManager.Instance.PlaySFXClip (6);
+			SoundManager.Instance.PlaySFXClip ((int)SoundManager.SoundClipName.Click);
 		}
 	}
 

@@ -380,7 +380,7 @@ public class LevelController : Singleton<LevelController>
         int level = Int32.Parse(levelNum[1]);
         UniversalAnalytics.LogEvent(Constants.GA_CATEGORY_TYPE_LEVELPROGRESSION, "Level Stats", "Stage "+level+" Completed", 0);
         
-        SoundManager.Instance.PlaySFXClip(5,false,1f);
+        SoundManager.Instance.PlaySFXClip((int)SoundManager.SoundClipName.Winner,false,1f);
 
         Singleton<MenuManager>.Instance.PushMenu(GameManager.GameState.GameSuccess);
         string[] str = Singleton<GameManager>.Instance.selectedLevel.Split('l');
