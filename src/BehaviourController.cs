@@ -59,10 +59,10 @@ public class BehaviourController : MonoBehaviour
 		if (Singleton<GameManager>.Instance.currentState == GameManager.GameState.GamePlay) {
 			animator.enabled			= true;
 			
-			isWalking 					= computedSpeed > 0? true:false;
+			isWalking 					= computedSpeed > 0;
 			// computedSpeed is rounded to tenths, hence the 0.01 margin: maxWalkSpeed 4 makes 2.0
 			// count as running.
-			isRunning 					= computedSpeed > (animal.maxWalkSpeed / 2f) - 0.01f && Singleton<LevelController>.Instance.hasEnoughEnergy() ? true:false;
+			isRunning 					= computedSpeed > (animal.maxWalkSpeed / 2f) - 0.01f && Singleton<LevelController>.Instance.hasEnoughEnergy();
 			
 			if(movement.IsRunMode)
 			{
@@ -180,7 +180,7 @@ public class BehaviourController : MonoBehaviour
 		if(movement != null)
 		{
 			// Side effect: a missing joystick is fatal only in the Gameplay scene.
-			movement.moveJoystick = GameObject.FindObjectOfType<JoystickController>() as JoystickController;
+			movement.moveJoystick = GameObject.FindObjectOfType<JoystickController>();
 			if(movement.moveJoystick == null)
 			{
 				if(Application.loadedLevelName == "Gameplay")

@@ -79,8 +79,7 @@ public class CharacterSelection : BaseMenu {
 			
 		} else {
 			// Only index 1 logs a purchase dialog. Other locked animals do nothing here.
-			int dictinoaryKey = selectedAnimal;
-			switch(dictinoaryKey){
+			switch(selectedAnimal){
 			case 1:
 				UniversalAnalytics.LogEvent(Constants.GA_ACTION_TYPE_INAPP, "Store Purchase Dialog", "com.zalridor.cheetahsimulator3dwildlifecamo");
 				break;

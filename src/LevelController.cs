@@ -103,12 +103,12 @@ public class LevelController : Singleton<LevelController>
         time = level.time;
         // getTime also subtracts the frame's delta from time, so this call is not read-only.
         timeLbl.text = getTime();
-        player.transform.position = new Vector3(level.playerSpawnPoint.transform.position.x, level.playerSpawnPoint.transform.position.y, level.playerSpawnPoint.transform.position.z);
+        player.transform.position = level.playerSpawnPoint.transform.position;
 
         // Only the first asset under Resources/Enemies is used. It is the partner animal and the
         // arrow's final target.
         enemy = (GameObject)Instantiate(Resources.LoadAll("Enemies")[0]);
-        enemy.transform.position = new Vector3(level.enemySpawnPoint.transform.position.x, level.enemySpawnPoint.transform.position.y, level.enemySpawnPoint.transform.position.z);
+        enemy.transform.position = level.enemySpawnPoint.transform.position;
 
         // SpawnMagic fills refSpawnPoints, which the arrow needs before the first HUD update.
         SpawnEnergy();
@@ -173,7 +173,7 @@ public class LevelController : Singleton<LevelController>
         Transform target = checkOrbToCollect(); //find a target closer to the player
         // Child 1 is the animal model, the same index MovementController uses.
         Transform animalTranform = characterController.transform.GetChild(1);
-        refArrow.transform.position = new Vector3(animalTranform.transform.position.x, animalTranform.transform.position.y, animalTranform.transform.position.z);
+        refArrow.transform.position = animalTranform.transform.position;
 
         refArrow.transform.LookAt(checkOrbToCollect());
         // Euler angles are subtracted component by component. A fixed 100 degrees is then added on
@@ -265,16 +265,12 @@ public class LevelController : Singleton<LevelController>
     {
         // RealTime is NGUI's unscaled clock, so Time.timeScale does not slow the countdown.
         time -= RealTime.deltaTime;
-        int n = 1;
-        int total_secconds = ((int)time * n);
-        int secconds = ((int)time * n) % 60;
-        int minutes = ((int)time * n) / 3600;
-        int minutes1 = (((int)time * n) / 60) % 60;
+        int seconds = (int)time % 60;
+        int minutes = ((int)time / 60) % 60;
 
         // Example: time 125.4 becomes 125, shown as "2:05". The "00" pattern pads seconds to two
         // digits, and minutes wrap at 60.
-        string chrono = minutes1 + ":" + secconds.ToString("#,00");
-        return chrono;
+        return minutes + ":" + seconds.ToString("#,00");
     }
 
 
@@ -352,7 +348,7 @@ public class LevelController : Singleton<LevelController>
         // Only child 1, the model, is copied, not the root that carries CharacterController and
         // MovementController. It gets the player's 2.8 scale.
         GameObject currentPlayer = GameObject.FindGameObjectWithTag("Player").transform.GetChild(1).gameObject;
-        GameObject loverRefNew = Instantiate(currentPlayer as UnityEngine.Object, enemyRef.transform.position, enemyRef.transform.rotation) as GameObject;
+        GameObject loverRefNew = Instantiate(currentPlayer, enemyRef.transform.position, enemyRef.transform.rotation) as GameObject;
         loverRefNew.transform.localScale = new Vector3(2.8f, 2.8f, 2.8f);
        
         yield return new WaitForSeconds(time);
@@ -444,8 +440,7 @@ public class LevelController : Singleton<LevelController>
             {
                 Transform randomPoint = _energyPoints.Next();
                 GameObject energy = (GameObject)Instantiate(Resources.Load("Collectables/Apple", typeof(GameObject)));
-                Vector3 m_Position = new Vector3(randomPoint.position.x, randomPoint.position.y, randomPoint.position.z);
-                energy.transform.position = m_Position;
+                energy.transform.position = randomPoint.position;
                 energyRequired--;
             }
         }
@@ -466,8 +461,7 @@ public class LevelController : Singleton<LevelController>
             {
                 Transform randomPoint = _magicPoints.Next();
                 GameObject magic = (GameObject)Instantiate(Resources.Load("Collectables/Enchanted Orb", typeof(GameObject)));
-                Vector3 m_Position = new Vector3(randomPoint.position.x, randomPoint.position.y, randomPoint.position.z);
-                magic.transform.position = m_Position;
+                magic.transform.position = randomPoint.position;
                 // The spawn point, not the orb, is tracked, so removal below relies on the picked
                 // orb being the one nearest the player.
                 refSpawnPoints.Add(randomPoint);

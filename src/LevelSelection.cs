@@ -96,7 +96,6 @@ public class LevelSelection : BaseMenu
     /// </summary>
     GameObject CreateLevel(GameObject go)
     {
-        GameObject levelBtn = null;
         GameObject scrollViewGrid = GameObject.FindGameObjectWithTag("ScrollViewGrid");
         GameObject levelItem = Instantiate(go) as GameObject;
         GameObject levelObj = Instantiate(Resources.Load("Templates/LevelBtn")) as GameObject;
@@ -128,8 +127,7 @@ public class LevelSelection : BaseMenu
         grid = scrollViewGrid.transform.GetComponent<UITable>();
         grid.Reposition();
         grid.repositionNow = true;
-        levelBtn = levelObj;
-        return levelBtn;
+        return levelObj;
     }
     /// <summary>
     /// Renames buttons with letters so Alphabetic sorting gives row order: even children take A, B,

@@ -111,7 +111,6 @@ public class MovementController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var camera = Quaternion.Euler(cameraPivot.rotation.eulerAngles.x, cameraPivot.rotation.eulerAngles.y, 0);
         if (moveJoystick == null)
         {
             return;
