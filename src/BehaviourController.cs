@@ -160,22 +160,22 @@ public class BehaviourController : MonoBehaviour
 	
 	public bool IsAnimalReady()
 	{
-		bool flag = true;
+		bool isReady = true;
 		if(character == null)
 		{
-			flag = false;
+			isReady = false;
 		}
 		if(movement == null)
 		{
-			flag = false;
+			isReady = false;
 		}
 		if(animal == null)
 		{
-			flag = false;
+			isReady = false;
 		}
 		if(animator == null)
 		{
-			flag = false;
+			isReady = false;
 		}
 		if(movement != null)
 		{
@@ -185,11 +185,11 @@ public class BehaviourController : MonoBehaviour
 			{
 				if(Application.loadedLevelName == "Gameplay")
 				{
-					flag = false;
+					isReady = false;
 				}
 			}
 		}
-		return flag;
+		return isReady;
 	}
 	
 	public void TrainAnimalForMenu()

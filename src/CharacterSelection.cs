@@ -159,15 +159,15 @@ public class CharacterSelection : BaseMenu {
 		tempGameObject.transform.localRotation = Quaternion.Euler (-33.19394f, -91.19989f, -89.1f);
 		tempGameObject.transform.localScale *= 1.4f;
 		SetLayerRecursively(tempGameObject, LayerMask.NameToLayer("UI"));
-		Animal charactherAnimal = tempGameObject.GetComponent<Animal>();
+		Animal characterAnimal = tempGameObject.GetComponent<Animal>();
 		// Unlocked if its key is saved or the prefab itself isn't locked.
 		if (PlayerPrefs.HasKey (key) || !go.GetComponent<Animal>().isLocked) {
 
-			charactherAnimal.isLocked = false;
+			characterAnimal.isLocked = false;
 			
 		} else {
 
-			charactherAnimal.isLocked = true;
+			characterAnimal.isLocked = true;
 		}
 
 		return tempGameObject;

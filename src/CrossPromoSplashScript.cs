@@ -33,22 +33,22 @@ public class CrossPromoSplashScript : BaseMenu {
 		for (int i = 0; i < bannerList.Length; ++i) {
 			bool isAppInstalled = true;
 			AndroidJavaObject currentActivity = null;
-			AndroidJavaObject toastExample = null;
+			AndroidJavaObject adsPlugin = null;
 			try {
-				using (AndroidJavaClass unityActivity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
-					currentActivity = unityActivity.GetStatic<AndroidJavaObject> ("currentActivity");
+				using (AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) {
+					currentActivity = unityPlayer.GetStatic<AndroidJavaObject> ("currentActivity");
 				}
 				Debug.Log ("Check package: " + bannerList[i].packageId);
-				using (AndroidJavaClass admobController = new AndroidJavaClass ("com.elretec.ads.NuttyAds")) {
-					if (admobController != null) {
-						toastExample = admobController.CallStatic<AndroidJavaObject> ("getInstance");
-						if (toastExample == null) {
+				using (AndroidJavaClass adsPluginClass = new AndroidJavaClass ("com.elretec.ads.NuttyAds")) {
+					if (adsPluginClass != null) {
+						adsPlugin = adsPluginClass.CallStatic<AndroidJavaObject> ("getInstance");
+						if (adsPlugin == null) {
 							Debug.Log ("MARLO: toastExample is null");
 						}
 
-						// Throws if toastExample is null; the catch below logs it and that banner
+						// Throws if adsPlugin is null; the catch below logs it and that banner
 						// gets no item.
-						isAppInstalled = toastExample.Call<bool> ("isApplicationInstalled", currentActivity, (bannerList[i].packageId));
+						isAppInstalled = adsPlugin.Call<bool> ("isApplicationInstalled", currentActivity, (bannerList[i].packageId));
 					}
 				}
 				if (!isAppInstalled) {
@@ -67,7 +67,7 @@ public class CrossPromoSplashScript : BaseMenu {
 				Debug.LogException (e);
 			} finally {
 				if (currentActivity != null) currentActivity.Dispose ();
-				if (toastExample != null) toastExample.Dispose ();
+				if (adsPlugin != null) adsPlugin.Dispose ();
 			}
 		}
 		// Repositions once after all items are added rather than per item.
@@ -111,13 +111,13 @@ public class BannerModel {
 		texture = null;
 	}
 
-	public BannerModel (string target, string n, string image, string pack, int pr, int id, UITexture text) {
-		this.targetUrl = target;
-		this.name = n;
-		this.imageUrl = image;
-		this.packageId = pack;
-		this.priority = pr;
+	public BannerModel (string targetUrl, string name, string imageUrl, string packageId, int priority, int id, UITexture texture) {
+		this.targetUrl = targetUrl;
+		this.name = name;
+		this.imageUrl = imageUrl;
+		this.packageId = packageId;
+		this.priority = priority;
 		this.id = id;
-		this.texture = text;
+		this.texture = texture;
 	}
 }

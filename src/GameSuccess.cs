@@ -9,8 +9,7 @@ public class GameSuccess : GamePlayMenus
     public void NextBtnPressed()
     {
     
-		// Splits on the letter 'l', so "Level3" gives "Leve", "", "3"; str[1] is the empty piece
-		// and int.Parse throws on it.
+		// Splits on the letter 'l', the last letter of "Level", so "Level3" gives "Leve" and "3".
 		string[] str = Singleton<GameManager>.Instance.selectedLevel.Split(new char[] { 'l' });
         int no = int.Parse(str[1]) + 1;   
         Debug.Log(no); 

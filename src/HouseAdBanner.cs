@@ -76,29 +76,29 @@ public class HouseAdBanner : MonoBehaviour {
                 }
                 bool isAppInstalled = true;
                 AndroidJavaObject currentActivity = null;
-                AndroidJavaObject toastExample = null;
+                AndroidJavaObject adsPlugin = null;
                 // Per-banner try, so one failing package check only skips that title and the rest
                 // are still checked.
                 try
                 {
-                    using (AndroidJavaClass unityActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+                    using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
                     {
-                        currentActivity = unityActivity.GetStatic<AndroidJavaObject>("currentActivity");
+                        currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
                     }
                     Debug.Log("Check package: " + bannerList[i].packageId);
-                    using (AndroidJavaClass admobController = new AndroidJavaClass("com.elretec.ads.NuttyAds"))
+                    using (AndroidJavaClass adsPluginClass = new AndroidJavaClass("com.elretec.ads.NuttyAds"))
                     {
-                        if (admobController != null)
+                        if (adsPluginClass != null)
                         {
-                            toastExample = admobController.CallStatic<AndroidJavaObject>("getInstance");
-                            if (toastExample == null)
+                            adsPlugin = adsPluginClass.CallStatic<AndroidJavaObject>("getInstance");
+                            if (adsPlugin == null)
                             {
                                 Debug.Log("MARLO: toastExample is null");
                             }
 
-                            // If toastExample is null this throws; the inner catch logs it and the
+                            // If adsPlugin is null this throws; the inner catch logs it and the
                             // slot stays unfilled.
-                            isAppInstalled = toastExample.Call<bool>("isApplicationInstalled", currentActivity, (bannerList[i].packageId));
+                            isAppInstalled = adsPlugin.Call<bool>("isApplicationInstalled", currentActivity, (bannerList[i].packageId));
                         }
                     }
                     if (!isAppInstalled)
@@ -122,7 +122,7 @@ public class HouseAdBanner : MonoBehaviour {
                 finally
                 {
                     if (currentActivity != null) currentActivity.Dispose();
-                    if (toastExample != null) toastExample.Dispose();
+                    if (adsPlugin != null) adsPlugin.Dispose();
                 }
             }
         }

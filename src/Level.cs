@@ -15,20 +15,20 @@ public class Level : MonoBehaviour {
 	public float time; 
 	
 	/// <summary>
-	/// Arrays and spawn objects are shared with newLevel, not cloned. time is not copied.
+	/// Arrays and spawn objects are shared with source, not cloned. time is not copied.
 	/// </summary>
-	public void ShallowCopy(Level newLevel)
+	public void ShallowCopy(Level source)
 	{
-		number = newLevel.number;
-		name = newLevel.name;
-		description = newLevel.description;
-		isLocked = newLevel.isLocked;
-		energyRequired = newLevel.energyRequired;
-		magicRequired  = newLevel.magicRequired;
-		energySpawnPoints = newLevel.energySpawnPoints;
-		magicSpawnPoints = newLevel.magicSpawnPoints;
-		playerSpawnPoint  = newLevel.playerSpawnPoint;
-		enemySpawnPoint = newLevel.enemySpawnPoint;
+		number = source.number;
+		name = source.name;
+		description = source.description;
+		isLocked = source.isLocked;
+		energyRequired = source.energyRequired;
+		magicRequired  = source.magicRequired;
+		energySpawnPoints = source.energySpawnPoints;
+		magicSpawnPoints = source.magicSpawnPoints;
+		playerSpawnPoint  = source.playerSpawnPoint;
+		enemySpawnPoint = source.enemySpawnPoint;
 	}
 
 	public void PlayButtonPressed()

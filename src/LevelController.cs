@@ -14,7 +14,7 @@ using System.Collections;
 public class LevelController : Singleton<LevelController>
 {
     public Level level;
-    public BehaviourController animalSateController;
+    public BehaviourController animalStateController;
 
     private UISlider energySlider;
     private UISlider magicSlider;
@@ -45,9 +45,9 @@ public class LevelController : Singleton<LevelController>
     }
     void Update()
     {
-        if (animalSateController != null)
+        if (animalStateController != null)
         {
-            updateHUd();
+            updateHud();
         }
     }
 
@@ -62,8 +62,8 @@ public class LevelController : Singleton<LevelController>
         GameObject _menu = Singleton<MenuManager>.Instance.transform.GetChild(0).gameObject;
         if (_menu.name.Contains("GamePlay"))
         {
-            var childern = _menu.GetComponentsInChildren(typeof(Transform));
-            foreach (Transform item in childern)
+            var children = _menu.GetComponentsInChildren(typeof(Transform));
+            foreach (Transform item in children)
             {
                 if (item.name.Contains("Time"))
                 {
@@ -92,14 +92,14 @@ public class LevelController : Singleton<LevelController>
         magicSliderTween = magicSlider.GetComponent<TweenFill>();
 
         GameObject player = (GameObject)Instantiate(Resources.Load("Characters/" + Singleton<GameManager>.Instance.selectedAnimalName));
-        animalSateController = player.GetComponent<BehaviourController>();
+        animalStateController = player.GetComponent<BehaviourController>();
         //get animal
         animal = player.GetComponent<Animal>();
         characterController = player.GetComponent<CharacterController>();
         player.transform.localScale = new Vector3(2.8f, 2.8f, 2.8f);
 
-        GameObject level_ = (GameObject)Instantiate(Resources.Load("Levels/" + Singleton<GameManager>.Instance.selectedLevel));
-        level = level_.GetComponent<Level>();
+        GameObject levelObject = (GameObject)Instantiate(Resources.Load("Levels/" + Singleton<GameManager>.Instance.selectedLevel));
+        level = levelObject.GetComponent<Level>();
         time = level.time;
         // getTime also subtracts the frame's delta from time, so this call is not read-only.
         timeLbl.text = getTime();
@@ -136,7 +136,7 @@ public class LevelController : Singleton<LevelController>
             Debug.Log("NotisPause");
         }
     }
-    void updateHUd()
+    void updateHud()
     {
         if (Singleton<GameManager>.Instance.currentState == GameManager.GameState.GamePlay)
         {
@@ -172,13 +172,13 @@ public class LevelController : Singleton<LevelController>
     {
         Transform target = checkOrbToCollect(); //find a target closer to the player
         // Child 1 is the animal model, the same index MovementController uses.
-        Transform animalTranform = characterController.transform.GetChild(1);
-        refArrow.transform.position = animalTranform.transform.position;
+        Transform animalTransform = characterController.transform.GetChild(1);
+        refArrow.transform.position = animalTransform.transform.position;
 
         refArrow.transform.LookAt(checkOrbToCollect());
         // Euler angles are subtracted component by component. A fixed 100 degrees is then added on
         // x before the arrow is turned.
-        Vector3 diff = refArrow.transform.rotation.eulerAngles - animalTranform.transform.rotation.eulerAngles;
+        Vector3 diff = refArrow.transform.rotation.eulerAngles - animalTransform.transform.rotation.eulerAngles;
         diff = new Vector3(diff.x + 100, diff.y, diff.z);
         Quaternion rot = Quaternion.identity;
         rot.eulerAngles = diff;
@@ -312,7 +312,7 @@ public class LevelController : Singleton<LevelController>
         if (magicSlider.value >= 1f)
         { 
             // isGameEnd makes the win sequence run once and also stops the clock and arrow in
-            // updateHUd.
+            // updateHud.
             if(!isGameEnd)
             {
                 isGameEnd = true;
@@ -333,15 +333,15 @@ public class LevelController : Singleton<LevelController>
     }
 
     /// <summary>
-    /// Total delay is 1.5 × time. For example, 2 means the partner is swapped after 1 s and the
-    /// level completes after 3 s more. The parameter hides the time field.
+    /// Total delay is 1.5 × duration. For example, 2 means the partner is swapped after 1 s and the
+    /// level completes after 3 s more.
     /// </summary>
-    public IEnumerator WaitForParticleEnd(float time)
+    public IEnumerator WaitForParticleEnd(float duration)
     {
         arrow.gameObject.SetActive(false);
         disableControls();
         //SpawnLover
-        yield return new WaitForSeconds(time / 2);
+        yield return new WaitForSeconds(duration / 2);
         GameObject enemyRef = GameObject.FindGameObjectWithTag("Enemy");
         enemyRef.SetActive(false);
 
@@ -351,7 +351,7 @@ public class LevelController : Singleton<LevelController>
         GameObject loverRefNew = Instantiate(currentPlayer, enemyRef.transform.position, enemyRef.transform.rotation) as GameObject;
         loverRefNew.transform.localScale = new Vector3(2.8f, 2.8f, 2.8f);
        
-        yield return new WaitForSeconds(time);
+        yield return new WaitForSeconds(duration);
         levelCompleted();
     }
 
@@ -360,9 +360,9 @@ public class LevelController : Singleton<LevelController>
         SoundManager.Instance.StopAllRunningSFX();
         // Animator flags are cleared before the controller is disabled, otherwise the last walk or
         // run state would stay on.
-        animalSateController.animator.SetBool("isWalking", false);
-        animalSateController.animator.SetBool("isRunning", false);
-        animalSateController.enabled = false;
+        animalStateController.animator.SetBool("isWalking", false);
+        animalStateController.animator.SetBool("isRunning", false);
+        animalStateController.enabled = false;
         characterController.enabled = false;
         characterController.gameObject.GetComponent<MovementController>().enabled = false;
         characterController.gameObject.GetComponent<Animal>().enabled = false;
@@ -371,52 +371,52 @@ public class LevelController : Singleton<LevelController>
     public void levelCompleted()
     {
         // selectedLevel must look like "Level<n>". For "Level3", both splits give "3", and the
-        // only lowercase 'l' is the last letter. The local level hides the field.
+        // only lowercase 'l' is the last letter.
         string[] levelNum = Singleton<GameManager>.Instance.selectedLevel.Split(new string[] { "Level" }, StringSplitOptions.None);
-        int level = Int32.Parse(levelNum[1]);
-        UniversalAnalytics.LogEvent(Constants.GA_CATEGORY_TYPE_LEVELPROGRESSION, "Level Stats", "Stage "+level+" Completed", 0);
+        int levelNumber = Int32.Parse(levelNum[1]);
+        UniversalAnalytics.LogEvent(Constants.GA_CATEGORY_TYPE_LEVELPROGRESSION, "Level Stats", "Stage "+levelNumber+" Completed", 0);
         
         SoundManager.Instance.PlaySFXClip((int)SoundManager.SoundClipName.Winner,false,1f);
 
         Singleton<MenuManager>.Instance.PushMenu(GameManager.GameState.GameSuccess);
         string[] str = Singleton<GameManager>.Instance.selectedLevel.Split('l');
-        int input = Int32.Parse(str[1]) + 1;
-        int tLevel = PlayerPrefs.GetInt("TotalLevels");
+        int nextLevel = Int32.Parse(str[1]) + 1;
+        int totalLevels = PlayerPrefs.GetInt("TotalLevels");
         // On the last level, Replay is centred and Next is hidden.
-        if (tLevel == Int32.Parse(str[1]))
+        if (totalLevels == Int32.Parse(str[1]))
         {
-            GameObject cm = Singleton<MenuManager>.Instance.menus[4].gameObject;
-            Debug.Log(cm.name);
-            var childern = cm.GetComponentsInChildren(typeof(Transform));
-            foreach (var item in childern)
+            GameObject successMenu = Singleton<MenuManager>.Instance.menus[4].gameObject;
+            Debug.Log(successMenu.name);
+            var children = successMenu.GetComponentsInChildren(typeof(Transform));
+            foreach (var item in children)
             {
                 Debug.Log(item.name);
                 if (item.name.Contains("BtnReplay"))
                 {
-                    GameObject btnRplyObj = item.gameObject;
-                    btnRplyObj.transform.localPosition = new Vector3(0f, btnRplyObj.transform.localPosition.y, btnRplyObj.transform.localPosition.z);
+                    GameObject btnReplayObj = item.gameObject;
+                    btnReplayObj.transform.localPosition = new Vector3(0f, btnReplayObj.transform.localPosition.y, btnReplayObj.transform.localPosition.z);
                 }
                 
                 if (item.name.Contains("BtnNext"))
                 {
-                    GameObject btnHomeObj = item.gameObject;
+                    GameObject btnNextObj = item.gameObject;
 
-                    btnHomeObj.SetActive(false);
+                    btnNextObj.SetActive(false);
                 }
             }
         }
         else
         {
 
-            GameObject resource_1 = (GameObject)Resources.Load("Levels/" + "Level" + input);
-            Level levelScript = resource_1.GetComponent<Level>();
+            GameObject nextLevelObject = (GameObject)Resources.Load("Levels/" + "Level" + nextLevel);
+            Level levelScript = nextLevelObject.GetComponent<Level>();
             if (levelScript.isLocked)
             {
                 // Unlocks the next level only if it is locked and no value is stored yet. An
                 // existing key is left as it is.
-                if (!PlayerPrefs.HasKey("Level" + input))
+                if (!PlayerPrefs.HasKey("Level" + nextLevel))
                 {
-                    PlayerPrefs.SetInt("Level" + input, 1);
+                    PlayerPrefs.SetInt("Level" + nextLevel, 1);
                 }
             }
         }
@@ -469,7 +469,7 @@ public class LevelController : Singleton<LevelController>
             }
         }
     }
-    public void removeSpwanPointRef()
+    public void removeSpawnPointRef()
     {
         var position = characterController.gameObject.transform.position;
         // Removes the point nearest the player. First throws on an empty list.
@@ -482,8 +482,8 @@ public class LevelController : Singleton<LevelController>
     {
         var position = characterController.gameObject.transform.position;
         //find the closest transform
-        Transform closestEnergy = refSpawnPoints.OrderBy(t => (position - t.position).sqrMagnitude).First();
-        return closestEnergy;
+        Transform closestTarget = refSpawnPoints.OrderBy(t => (position - t.position).sqrMagnitude).First();
+        return closestTarget;
     }
 
 }

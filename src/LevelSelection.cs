@@ -61,9 +61,9 @@ public class LevelSelection : BaseMenu
         // Level 1 is always unlocked, even on a fresh install.
         PlayerPrefs.SetInt("Level1", 1);
         Object[] levelObjects = Resources.LoadAll("Levels");
-        IComparer isSorted = new LevelSorter();
+        IComparer levelSorter = new LevelSorter();
         // Sorts by the digits in each prefab name so Level10 follows Level9 rather than Level1.
-        System.Array.Sort(levelObjects, isSorted);
+        System.Array.Sort(levelObjects, levelSorter);
         // Stored only once; levels added in later builds do not raise this count.
         if (!PlayerPrefs.HasKey("TotalLevels"))
         {
@@ -138,9 +138,9 @@ public class LevelSelection : BaseMenu
         if (grid != null)
         {
 
-            int index1 = 0;
+            int firstRowIndex = 0;
             // With 4 columns odd children start at 'F', after the first row's 'A'-'D'.
-            int index2 = grid.columns+1;
+            int secondRowIndex = grid.columns+1;
             Transform[] children = grid.GetChildList().ToArray();
 
             Debug.Log("children.Length:" + children.Length);
@@ -149,14 +149,14 @@ public class LevelSelection : BaseMenu
 
                 if (i % 2 == 0)
                 {
-                    Debug.Log((char)(index1 + 65));
-                    children[i].gameObject.name = ((char)(index1 + 65)).ToString();
-                    index1++;
+                    Debug.Log((char)(firstRowIndex + 65));
+                    children[i].gameObject.name = ((char)(firstRowIndex + 65)).ToString();
+                    firstRowIndex++;
                 }
                 else if (i % 2 != 0)
                 {
-                    children[i].gameObject.name = ((char)(index2 + 65)).ToString();
-                    index2++;
+                    children[i].gameObject.name = ((char)(secondRowIndex + 65)).ToString();
+                    secondRowIndex++;
                 }
                
 

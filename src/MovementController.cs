@@ -30,9 +30,9 @@ public class MovementController : MonoBehaviour
     float rotationYAxis;
     float rotationXAxis;
 
-    float modelRoationYAxis;
+    float modelRotationYAxis;
 
-    float rotaionSpeed;
+    float rotationMultiplier;
 
     private Quaternion difRotation;
     private bool isRunMode;
@@ -70,7 +70,7 @@ public class MovementController : MonoBehaviour
     {
         // OnEnable runs before Start and again on every re-enable. It only binds modelObject when
         // PlayerSpawn exists, while Start always does.
-        rotaionSpeed = 2f;
+        rotationMultiplier = 2f;
         thisTransform = GetComponent<Transform>();
         character = GetComponent<CharacterController>();
         GameObject spawnPlayer = GameObject.Find("PlayerSpawn");
@@ -82,7 +82,7 @@ public class MovementController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        rotaionSpeed = 2f;
+        rotationMultiplier = 2f;
         thisTransform = GetComponent<Transform>();
         character = GetComponent<CharacterController>();
 
@@ -215,7 +215,7 @@ public class MovementController : MonoBehaviour
             direction.y *= rotationSpeed.y * 0;
             direction *= Time.deltaTime / 1.1f;
             // Example: x 1, rotationSpeed.x 50, 60 fps gives about 1.5° of yaw per frame.
-            thisTransform.Rotate(0, direction.x * rotaionSpeed, 0, Space.World);
+            thisTransform.Rotate(0, direction.x * rotationMultiplier, 0, Space.World);
 
             if (moveJoystick.position != Vector2.zero)
             {
@@ -223,15 +223,15 @@ public class MovementController : MonoBehaviour
                 rotationXAxis -= (moveJoystick.position.y) * 40;
                 rotationYAxis = (moveJoystick.position.x) * 120;
 
-                modelRoationYAxis = (moveJoystick.position.x) * 160;
+                modelRotationYAxis = (moveJoystick.position.x) * 160;
 
                 rotationXAxis = ClampAngle(rotationXAxis, xMinLimit, xMaxLimit);
                 rotationYAxis = ClampAngle(rotationYAxis, yMinLimit, yMaxLimit);
-                modelRoationYAxis = ClampAngle(modelRoationYAxis, 2 * yMinLimit, 2 * yMaxLimit);
+                modelRotationYAxis = ClampAngle(modelRotationYAxis, 2 * yMinLimit, 2 * yMaxLimit);
 
 
                 Quaternion rotPivot = Quaternion.Euler(rotationXAxis, rotationYAxis, 0);
-                Quaternion rotModel = Quaternion.Euler(rotationXAxis, modelRoationYAxis, 0);
+                Quaternion rotModel = Quaternion.Euler(rotationXAxis, modelRotationYAxis, 0);
 
 
                 cameraPivot.localRotation = Quaternion.Lerp(cameraPivot.localRotation, rotPivot, Time.deltaTime * 1.5f);

@@ -11,11 +11,11 @@ public class Pickup : MonoBehaviour {
 		
 			// Expects names like "Level3"; int.Parse throws when no number follows "Level".
 			string[] stage = Singleton<GameManager>.Instance.selectedLevel.Split(new string[]{"Level"}, StringSplitOptions.None);
-			int temp = int.Parse(stage[1]);
+			int stageNumber = int.Parse(stage[1]);
 			
 			if(name.Contains("Apple") ){									// Check if pick up is an energy
 				
-				UniversalAnalytics.LogEvent(Constants.GA_CATEGORY_TYPE_GAMEPLAY, "Pick Up Energy","Stage " + temp.ToString() + " Energy Collected", 0);
+				UniversalAnalytics.LogEvent(Constants.GA_CATEGORY_TYPE_GAMEPLAY, "Pick Up Energy","Stage " + stageNumber.ToString() + " Energy Collected", 0);
 
 
 				// Each apple credits 30 energy.
@@ -31,9 +31,9 @@ public class Pickup : MonoBehaviour {
 		
 			if(name.Contains("Orb") ){										// Check if the pick up is an Orb
 				
-				UniversalAnalytics.LogEvent(Constants.GA_CATEGORY_TYPE_GAMEPLAY, "Pick Up Orbs","Stage " + temp.ToString() + " Orbs Collected", 0);
+				UniversalAnalytics.LogEvent(Constants.GA_CATEGORY_TYPE_GAMEPLAY, "Pick Up Orbs","Stage " + stageNumber.ToString() + " Orbs Collected", 0);
 
-				Singleton<LevelController>.Instance.removeSpwanPointRef();
+				Singleton<LevelController>.Instance.removeSpawnPointRef();
 				Singleton<LevelController>.Instance.creditMagic(1);
 				
 				// Play Orb Sound

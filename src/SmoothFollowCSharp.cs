@@ -36,7 +36,7 @@ public class SmoothFollowCSharp : MonoBehaviour{
 		
 		// LerpAngle below takes the short way round: from 350 to 10 degrees it moves through 20
 		// degrees, not 340.
-		float wantedRotationPoint = target.eulerAngles.y;
+		float wantedRotationAngle = target.eulerAngles.y;
 		
 		float wantedHeight = target.position.y + height;
 		
@@ -45,7 +45,7 @@ public class SmoothFollowCSharp : MonoBehaviour{
 		
 		
 		
-		float currentRotationPoint = transform.eulerAngles.y;
+		float currentRotationAngle = transform.eulerAngles.y;
 		
 		
 		float currentHeight = transform.position.y;
@@ -53,14 +53,14 @@ public class SmoothFollowCSharp : MonoBehaviour{
 		
 		
 		// Damp the rotation around the y-axis
-		currentRotationPoint = Mathf.LerpAngle (currentRotationPoint, wantedRotationPoint, rotationDamping * Time.deltaTime);
+		currentRotationAngle = Mathf.LerpAngle (currentRotationAngle, wantedRotationAngle, rotationDamping * Time.deltaTime);
 		
 		// Damp the height
 		currentHeight = Mathf.Lerp (currentHeight, wantedHeight, heightDamping * Time.deltaTime);
 
 		
 		// Convert the angle into a rotation
-		Quaternion currentRotation = Quaternion.Euler (0, currentRotationPoint, 0);
+		Quaternion currentRotation = Quaternion.Euler (0, currentRotationAngle, 0);
 		
 		// Set the position of the camera on the x-z plane to:
 		// distance meters behind the target
@@ -75,7 +75,7 @@ public class SmoothFollowCSharp : MonoBehaviour{
 		
 		
 		
-		wantedPosition += Quaternion.Euler(0, currentRotationPoint, 0) * new Vector3(0, 0, -distance);
+		wantedPosition += Quaternion.Euler(0, currentRotationAngle, 0) * new Vector3(0, 0, -distance);
 		
 		
 		transform.position = wantedPosition;
