@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using State = GameManager.GameState;
 
-/// <summary>The rules that the jobs rest on.</summary>
+/// <summary>The rules that the game's play rests on.</summary>
 public class RuleTests
 {
 	[Fact]

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop: lifecycle messages, frames, Invoke, coroutines, Instantiate,
-// Destroy and scene loading, as ../shared/DESIGN.md describes. The host drives it.
+// Destroy and scene loading. The host drives it.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 using State = GameManager.GameState;
 
-/// <summary>One test for each job of the game, played through the host.</summary>
-public class JobTests
+/// <summary>One test for each thing the game does, played through the host.</summary>
+public class PlayTests
 {
 	[Fact]
 	public void Launch_SplashHandsOverToMainMenuWithBannerAndMusic()
