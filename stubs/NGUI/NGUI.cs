@@ -39,11 +39,9 @@ public class UIButton : MonoBehaviour
 	}
 }
 
-/// <summary>Lays the active children out in cells, perLine to a row (0: one row).</summary>
-public class UIGrid : MonoBehaviour
+/// <summary>The base of UIGrid and UITable: lays the children out again on the next Update once repositionNow is set.</summary>
+public abstract class UIWidgetContainer : MonoBehaviour
 {
-	public float cellWidth = 200f, cellHeight = 200f;
-	public int maxPerLine;
 	public bool repositionNow;
 
 	void Update()
@@ -55,7 +53,16 @@ public class UIGrid : MonoBehaviour
 		}
 	}
 
-	public void Reposition() { Lay(transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList(), maxPerLine, cellWidth, cellHeight); }
+	public abstract void Reposition();
+}
+
+/// <summary>Lays the active children out in cells, perLine to a row (0: one row).</summary>
+public class UIGrid : UIWidgetContainer
+{
+	public float cellWidth = 200f, cellHeight = 200f;
+	public int maxPerLine;
+
+	public override void Reposition() { Lay(transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToList(), maxPerLine, cellWidth, cellHeight); }
 
 	internal static void Lay(List<Transform> cells, int perLine, float width, float height)
 	{
@@ -68,23 +75,13 @@ public class UIGrid : MonoBehaviour
 }
 
 /// <summary>A table: the active children, sorted by name when Alphabetic, laid out by columns.</summary>
-public class UITable : MonoBehaviour
+public class UITable : UIWidgetContainer
 {
 	public enum Sorting { None, Alphabetic }
 
 	public int columns;
 	public Sorting sorting;
 	public float cellWidth = 200f, cellHeight = 200f;
-	public bool repositionNow;
-
-	void Update()
-	{
-		if (repositionNow)
-		{
-			repositionNow = false;
-			Reposition();
-		}
-	}
 
 	public List<Transform> GetChildList()
 	{
@@ -93,7 +90,7 @@ public class UITable : MonoBehaviour
 		return list;
 	}
 
-	public void Reposition() { UIGrid.Lay(GetChildList(), columns, cellWidth, cellHeight); }
+	public override void Reposition() { UIGrid.Lay(GetChildList(), columns, cellWidth, cellHeight); }
 }
 
 public class UIScrollView : MonoBehaviour
